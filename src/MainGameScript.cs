@@ -310,6 +310,7 @@ public class MainGameScript : MonoBehaviour
         string seconds = Mathf.Floor(invisibleTime % 60).ToString("00");
         string final = minutes + ":" + seconds;
         PlayerPrefs.SetString("your_time", final);
+        PlayerPrefs.SetInt("level" + (PlayerPrefs.GetInt("currentLevel") + 1) + "Cleared", 1);
         PlayerPrefs.Save();
         GameObject.Find("MusicManager").GetComponent<MusicManager>().changeMusic();
         // Build index 4 is loaded on a win; a loss loads index 5.
