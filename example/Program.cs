@@ -120,7 +120,7 @@ public static class Program
         Scenes.Get<MainGameUIManager>("GameUI").pauseClicked();
         Scenes.Get<MainGameUIManager>("GameUI").homeClicked();
         Scenes.Run(0.1f);
-        Console.WriteLine("Scene " + Application.loadedLevel + ", the first music manager kept " + (Scenes.Get<MusicManager>("MusicManager") == music) + ", playing " + music.GetComponent<AudioSource>().clip.name);
+        Console.WriteLine("Scene " + Application.loadedLevel + ", game speed " + Time.timeScale + ", the first music manager kept " + (Scenes.Get<MusicManager>("MusicManager") == music) + ", playing " + music.GetComponent<AudioSource>().clip.name);
     }
 
     // The loading scene: its tip, then the mission scene that it loads.

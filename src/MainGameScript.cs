@@ -249,8 +249,8 @@ public class MainGameScript : MonoBehaviour
 
         flashImage.CrossFadeAlpha(1, 0.05f, true);
 
-        // The fade-out is requested straight after the fade-in, so the flash is only brief.
-        removeFlashImage();
+        // The fade-out starts once the fade-in is done, so the flash is only brief.
+        Invoke("removeFlashImage", 0.05f);
 
         if (ourHealth <= 0)
         {

@@ -50,6 +50,8 @@ public class MainGameUIManager : MonoBehaviour
         GameObject.Find("MusicManager").GetComponent<MusicManager>().GetComponent<AudioSource>().clip = GameObject.Find("MusicManager").GetComponent<MusicManager>().songs[0];
         GameObject.Find("MusicManager").GetComponent<MusicManager>().GetComponent<AudioSource>().Play();
         GameObject.Find("SoundManager").GetComponent<SoundManager>().playSound();
+        // The menu runs at normal speed; a replay gets it back from the loading screen.
+        Time.timeScale = 1;
         Application.LoadLevel(0);
     }
 

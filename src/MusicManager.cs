@@ -8,8 +8,8 @@ public class MusicManager : MonoBehaviour {
 	static MusicManager instance = null;
 	void Awake(){
 		if(instance != null){
-			// Only this component is removed; its GameObject stays.
-			Destroy(this);
+			// The duplicate goes whole, with its AudioSource.
+			Destroy(gameObject);
 			return;
 		}else{
 			instance = this;
@@ -41,10 +41,13 @@ public class MusicManager : MonoBehaviour {
 	}
 
 	public void pauseMusic(){
+		// Update stays off while paused, so it doesn't restart the song.
+		enabled = false;
 		GetComponent<AudioSource>().Pause();
 	}
 
 	public void resumeMusic(){
+		enabled = true;
 		GetComponent<AudioSource>().Play();
 	}
 

@@ -24,7 +24,7 @@ public class Soldier : MonoBehaviour {
 			return;
 		}
 
-		if(player.GetComponent<MainGameScript>()._isWarStarted){
+		if(player.GetComponent<MainGameScript>()._isWarStarted && !isDead){
 
 			// rotate towards player
 			transform.LookAt(player.transform);
@@ -54,6 +54,7 @@ public class Soldier : MonoBehaviour {
 	public void die(){
 		gameObject.transform.tag = "DEAD_BODY";
 		canHitPlayer = false;
+		CancelInvoke("fireOnEnemy");
 		isDead = true;
 		gameObject.transform.gameObject.GetComponent<AudioSource>().Play();
 		// Integer Random.Range excludes the maximum, so d is 1, 2 or 3, and the back death plays

@@ -215,6 +215,18 @@ public class GameTests : IDisposable
         Assert.False(far.canHitPlayer);
         Assert.Equal(180, near.transform.rotation.eulerAngles.y, 3);
         Assert.Equal(Math.Atan2(-209.1, 112.9) * 180 / Math.PI, hostage.transform.rotation.eulerAngles.y, 3);
+
+        // A soldier killed while his shot is on its way fires no more.
+        Scenes.Fire(near, false);
+        Scenes.Fire(near, false);
+        Soldier next = Scenes.Get<Soldier>("Soldier3");
+        next.transform.position = near.transform.position;
+        Scenes.Run(1.1f);
+        Scenes.Fire(next, false);
+        Scenes.Fire(next, false);
+        float health = game.ourHealth;
+        Scenes.Run(4);
+        Assert.Equal(health, game.ourHealth);
     }
 
     [Fact]
@@ -224,6 +236,9 @@ public class GameTests : IDisposable
         game.ourHealth = 30;
         game.gotFiredByEnemy();
         Assert.Equal("HEALTH (29.5 %)", game.healthText.text);
+        Assert.Equal(1, game.flashImage.alpha);
+        Scenes.Run(0.1f);
+        Assert.Equal(0, game.flashImage.alpha);
         Assert.Equal(Color.yellow, game.healthSliderFill.color);
         game.ourHealth = 10;
         game.gotFiredByEnemy();
@@ -348,8 +363,10 @@ public class GameTests : IDisposable
         Assert.Same(music.songs[0], music.GetComponent<AudioSource>().clip);
         Assert.Equal(2, Application.loadedLevel);
         Scenes.Run(0.2f);
+        Scenes.Get<MainGameUIManager>("GameUI").pauseClicked();
         Scenes.Get<MainGameUIManager>("GameUI").homeClicked();
         Assert.Equal(0, Application.loadedLevel);
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
@@ -369,6 +386,7 @@ public class GameTests : IDisposable
         music.changeMusic();
         Assert.Equal(0, music.currentSong);
         music.pauseMusic();
+        Scenes.Run(0.1f);
         Assert.False(source.isPlaying);
         music.resumeMusic();
         Assert.True(source.isPlaying);
@@ -377,7 +395,6 @@ public class GameTests : IDisposable
         Scenes.Run(0.1f);
         Assert.Same(music, Scenes.Get<MusicManager>("MusicManager"));
         music.gameObject.SetActive(false);
-        Assert.NotNull(GameObject.Find("MusicManager"));
-        Assert.Null(Scenes.Get<MusicManager>("MusicManager"));
+        Assert.Null(GameObject.Find("MusicManager"));
     }
 }

@@ -217,9 +217,16 @@ namespace UnityEngine
     {
         internal bool awoken, started, destroyed;
 
+        public bool enabled { get; set; } = true;
+
         public void Invoke(string methodName, float time)
         {
-            Engine.Schedule(this, time, () => Engine.Call(this, methodName));
+            Engine.Schedule(this, time, () => Engine.Call(this, methodName), methodName);
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            Engine.Cancel(this, methodName);
         }
 
         public void StartCoroutine(IEnumerator routine)
@@ -260,6 +267,7 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public float due;
             public int frame;
+            public string method;
             public Action action;
         }
 
@@ -289,7 +297,7 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour behaviour in behaviours.FindAll(b => b.started))
             {
-                if (!behaviour.destroyed && behaviour.gameObject.activeInHierarchy)
+                if (!behaviour.destroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy)
                 {
                     Call(behaviour, "Update");
                 }
@@ -334,9 +342,14 @@ namespace UnityEngine
             }
         }
 
-        internal static void Schedule(MonoBehaviour owner, float delay, Action action)
+        internal static void Schedule(MonoBehaviour owner, float delay, Action action, string method = null)
         {
-            timers.Add(new Timer { owner = owner, due = time + delay, frame = frameCount, action = action });
+            timers.Add(new Timer { owner = owner, due = time + delay, frame = frameCount, action = action, method = method });
+        }
+
+        internal static void Cancel(MonoBehaviour owner, string method)
+        {
+            timers.RemoveAll(t => t.owner == owner && t.method == method);
         }
 
         internal static void Step(MonoBehaviour owner, IEnumerator routine)
