@@ -6,13 +6,13 @@ public class Soldier : MonoBehaviour {
 	public float healthLossPerShot;
 	public float health;
 	public bool canHitPlayer;
-	private bool checkerBool;
+	private bool shotPending;
 	public bool isDead;
 
 	// Use this for initialization
 	void Start () {
 		isDead = false;
-		checkerBool = false;
+		shotPending = false;
 		canHitPlayer = false;
 		player = GameObject.Find("MainPlayer");
 		healthLossPerShot = PlayerPrefs.GetFloat("enemyHealthLoss");
@@ -29,10 +29,10 @@ public class Soldier : MonoBehaviour {
 			// rotate towards player
 			transform.LookAt(player.transform);
 
-			// checkerBool allows only one pending shot. fireOnEnemy clears it, so the next 1–4
+			// shotPending allows only one pending shot. fireOnEnemy clears it, so the next 1–4
 			// second delay starts only after the previous shot lands.
-			if(canHitPlayer && !checkerBool){
-				checkerBool = true;
+			if(canHitPlayer && !shotPending){
+				shotPending = true;
 				Invoke("fireOnEnemy", Random.Range(1.0f,4.0f));
 			}
 		}
@@ -40,7 +40,7 @@ public class Soldier : MonoBehaviour {
 
 	void fireOnEnemy(){
 		player.GetComponent<MainGameScript>().gotFiredByEnemy();
-		checkerBool = false;
+		shotPending = false;
 	}
 
 	public void shotOnBody(){
@@ -52,11 +52,11 @@ public class Soldier : MonoBehaviour {
 	}
 
 	public void die(){
-		gameObject.transform.tag = "DEAD_BODY";
+		gameObject.tag = "DEAD_BODY";
 		canHitPlayer = false;
 		CancelInvoke("fireOnEnemy");
 		isDead = true;
-		gameObject.transform.gameObject.GetComponent<AudioSource>().Play();
+		GetComponent<AudioSource>().Play();
 		// Integer Random.Range excludes the maximum, so d is 1, 2 or 3, and the back death plays
 		// about one time in three.
 		float d = Random.Range(1,4);
@@ -71,6 +71,6 @@ public class Soldier : MonoBehaviour {
 	IEnumerator removeGameObject(){
 		// The body stays for three seconds so the death animation can play.
 		yield return new WaitForSeconds(3.0f);
-		Destroy(gameObject.transform.gameObject);
+		Destroy(gameObject);
 	}
 }
