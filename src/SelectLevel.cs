@@ -95,62 +95,62 @@ public class SelectLevel : MonoBehaviour {
     private void setPrefsForLevel(int number)
     {
         // These zeros are the values saved when no branch matches.
-        float healthLoss = 0, bullLoss = 0, enToKill = 0;
+        float enemyHealthLoss = 0, ourHealthLoss = 0, enToKill = 0;
         int bulletsAllowed = 0;
 
         if (number == 1)
         {
-            healthLoss = 50;
-            bullLoss = 0.5f;
+            enemyHealthLoss = 50;
+            ourHealthLoss = 0.5f;
             bulletsAllowed = 14;
             enToKill = 4;
         }
         else if (number == 2)
         {
-            healthLoss = 50;
-            bullLoss = 0.75f;
+            enemyHealthLoss = 50;
+            ourHealthLoss = 0.75f;
             bulletsAllowed = 16;
             enToKill = 6;
         }
         else if (number == 3)
         {
-            healthLoss = 50;
-            bullLoss = 0.9f;
+            enemyHealthLoss = 50;
+            ourHealthLoss = 0.9f;
             bulletsAllowed = 12;
             enToKill = 4;
         }
         else if (number == 4)
         {
-            healthLoss = 25;
-            bullLoss = 1.2f;
+            enemyHealthLoss = 25;
+            ourHealthLoss = 1.2f;
             bulletsAllowed = 30;
             enToKill = 6;
         }
         else if (number == 5)
         {
-            healthLoss = 25;
-            bullLoss = 1.6f;
+            enemyHealthLoss = 25;
+            ourHealthLoss = 1.6f;
             bulletsAllowed = 28;
             enToKill = 6;
         }
         else if (number == 6)
         {
-            healthLoss = 25;
-            bullLoss = 1.9f;
+            enemyHealthLoss = 25;
+            ourHealthLoss = 1.9f;
             bulletsAllowed = 41;
             enToKill = 9;
         }
         else if (number == 7)
         {
-            healthLoss = 50;
-            bullLoss = 2;
+            enemyHealthLoss = 50;
+            ourHealthLoss = 2;
             bulletsAllowed = 15;
             enToKill = 6;
         }
         else if (number == 8)
         {
-            healthLoss = 25;
-            bullLoss = 2.4f;
+            enemyHealthLoss = 25;
+            ourHealthLoss = 2.4f;
             bulletsAllowed = 26;
             enToKill = 6;
         }
@@ -159,62 +159,60 @@ public class SelectLevel : MonoBehaviour {
         {
             // Levels 9 and 10 give exactly as many bullets as enemies to kill (1 and 1, then 2 and
             // 2), so every shot has to count.
-            healthLoss = 100;
-            bullLoss = 3f;
+            enemyHealthLoss = 100;
+            ourHealthLoss = 3f;
             bulletsAllowed = 1;
             enToKill = 1;
         }
         else if (number == 10)
         {
-            healthLoss = 100;
-            bullLoss = 4f;
+            enemyHealthLoss = 100;
+            ourHealthLoss = 4f;
             bulletsAllowed = 2;
             enToKill = 2;
         }
 
         else if (number == 11)
         {
-            healthLoss = 20;
-            bullLoss = 2f;
+            enemyHealthLoss = 20;
+            ourHealthLoss = 2f;
             bulletsAllowed = 35;
             enToKill = 6;
         }
         else if (number == 12)
         {
-            healthLoss = 25;
-            bullLoss = 3f;
+            enemyHealthLoss = 25;
+            ourHealthLoss = 3f;
             bulletsAllowed = 28;
             enToKill = 6;
         }
         else if (number == 13)
         {
-            healthLoss = 25;
-            bullLoss = 3.5f;
+            enemyHealthLoss = 25;
+            ourHealthLoss = 3.5f;
             bulletsAllowed = 40;
             enToKill = 9;
         }
 
         else if (number == 14)
         {
-            healthLoss = 20;
-            bullLoss = 5f;
+            enemyHealthLoss = 20;
+            ourHealthLoss = 5f;
             bulletsAllowed = 35;
             enToKill = 6;
         }
 
         else if (number == 15)
         {
-            healthLoss = 20;
-            bullLoss = 7f;
+            enemyHealthLoss = 20;
+            ourHealthLoss = 7f;
             bulletsAllowed = 30;
             enToKill = 5;
         }
         
 
-        // The keys do not match the local names. healthLoss is stored as "enemyHealthLoss" and
-        // bullLoss as "ourHealthLoss".
-        PlayerPrefs.SetFloat("enemyHealthLoss", healthLoss);
-        PlayerPrefs.SetFloat("ourHealthLoss", bullLoss);
+        PlayerPrefs.SetFloat("enemyHealthLoss", enemyHealthLoss);
+        PlayerPrefs.SetFloat("ourHealthLoss", ourHealthLoss);
         PlayerPrefs.SetInt("bulletsAllowed", bulletsAllowed);
         // enemiesToKill is saved as a float and bulletsAllowed as an int, so readers must use
         // GetFloat and GetInt to match. A mismatched getter returns the default instead.
