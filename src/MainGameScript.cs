@@ -59,7 +59,7 @@ public class MainGameScript : MonoBehaviour
 
 
     //from UI_MANAGER
-    private float invisibleTime;
+    private float missionTime;
 
     void Awake()
     {
@@ -98,7 +98,7 @@ public class MainGameScript : MonoBehaviour
         // reads as 0.
         enemiesToKill = PlayerPrefs.GetFloat("enemiesToKill");
 
-        invisibleTime = 0;
+        missionTime = 0;
 
         healthLossWhenEnemyHits = PlayerPrefs.GetFloat("ourHealthLoss");
 
@@ -154,8 +154,8 @@ public class MainGameScript : MonoBehaviour
 
         // deltaTime is scaled, so the timer stops while timeScale is 0. It runs before the early
         // return, so it keeps counting through the 3-second end delay.
-        invisibleTime += Time.deltaTime;
-        pauseTimeRemainingText.text = "" + invisibleTime + " SECONDS";
+        missionTime += Time.deltaTime;
+        pauseTimeRemainingText.text = "" + missionTime + " SECONDS";
 
         if (!canPlayGame)
             return;
@@ -209,7 +209,7 @@ public class MainGameScript : MonoBehaviour
                 // range keeps whatever flag he had.
                 foreach (Transform t in currentTroop.transform)
                 {
-                    float playerDist = Vector3.Distance(this.gameObject.transform.position, t.transform.position);
+                    float playerDist = Vector3.Distance(transform.position, t.position);
 
                     if (t.gameObject.name != "Hostage")
                     {
@@ -306,8 +306,8 @@ public class MainGameScript : MonoBehaviour
         // change.
         yield return new WaitForSeconds(3f);
         // For example, 125.7 seconds becomes "02:05".
-        string minutes = Mathf.Floor(invisibleTime / 60).ToString("00");
-        string seconds = Mathf.Floor(invisibleTime % 60).ToString("00");
+        string minutes = Mathf.Floor(missionTime / 60).ToString("00");
+        string seconds = Mathf.Floor(missionTime % 60).ToString("00");
         string final = minutes + ":" + seconds;
         PlayerPrefs.SetString("your_time", final);
         PlayerPrefs.SetInt("level" + (PlayerPrefs.GetInt("currentLevel") + 1) + "Cleared", 1);
@@ -328,8 +328,8 @@ public class MainGameScript : MonoBehaviour
     {
         yield return new WaitForSeconds(3f);
 
-        string minutes = Mathf.Floor(invisibleTime / 60).ToString("00");
-        string seconds = Mathf.Floor(invisibleTime % 60).ToString("00");
+        string minutes = Mathf.Floor(missionTime / 60).ToString("00");
+        string seconds = Mathf.Floor(missionTime % 60).ToString("00");
         string final = minutes + ":" + seconds;
         PlayerPrefs.SetString("your_time", final);
         PlayerPrefs.Save();
@@ -479,7 +479,7 @@ public class MainGameScript : MonoBehaviour
         {
             if (child.tag == "Enemy")
             {          
-                gameObject.GetComponent<Radar>().trackedObjects.Add(child.transform.gameObject);
+                gameObject.GetComponent<Radar>().trackedObjects.Add(child.gameObject);
             }
         }
 
